@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 
-using SpaceTennis.Paths;
 using SpaceTennis.Worldmap;
 using SpaceTennis.LevelObjects;
 using SpaceTennis.MainMenu;

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using SpaceTennis.Gameplay;
 
 namespace SpaceTennis.FieldOfView
 {

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using SpaceTennis.Pickups;
 using System.Xml.Serialization;
 using SpaceTennis.LevelObjects;
 

@@ -3,9 +3,7 @@ using Microsoft.Xna.Framework;
 using SpaceTennis.LevelObjects;
 using SpaceTennis.FieldOfView;
 using SpaceTennis.LevelBackgrounds;
-using SpaceTennis.FieldOfView.EnvironmentRenderers;
 using SpaceTennis.Misc;
-using SpaceTennis.FieldOfView.EnvironmentRenderers.AsteroidsParticleSystem;
 
 namespace SpaceTennis.LevelGeneration
 {

@@ -3,7 +3,6 @@ using SpaceTennis.FieldOfView;
 using SpaceTennis.Misc;
 using SpaceTennis.LevelBackgrounds;
 using SpaceTennis.LevelObjects;
-using SpaceTennis.Controls;
 
 namespace SpaceTennis.LevelGeneration
 {

@@ -2,8 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SpaceTennis.FieldOfView;
 using System.Xml.Serialization;
-using SpaceTennis.Projectiles;
-using SpaceTennis.Pickups;
 using SpaceTennis.Misc;
 
 namespace SpaceTennis.LevelObjects

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SpaceTennis.FieldOfView;
-using SpaceTennis.FlightObjects;
 using SpaceTennis.Misc;
 
 namespace SpaceTennis.LevelObjects

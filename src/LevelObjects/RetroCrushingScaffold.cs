@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SpaceTennis.FieldOfView;
 using SpaceTennis.Misc;
-using SpaceTennis.LevelHandler;
 
 namespace SpaceTennis.LevelObjects
 {

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SpaceTennis.Audio;
 using SpaceTennis.FieldOfView;
-using SpaceTennis.Gameplay;
 
 namespace SpaceTennis.LevelObjects
 {

@@ -8,11 +8,9 @@ using Microsoft.Xna.Framework.GamerServices;
 using Media = Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
 using SpaceTennis.Misc;
-using SpaceTennis.Controller;
 using SpaceTennis.MainMenu;
 using SpaceTennis.FieldOfView;
 using SpaceTennis.Audio;
-using SpaceTennis.GamePlay;
 using SpaceTennis.Worldmap;
 
 namespace SpaceTennis.NetworkMarket

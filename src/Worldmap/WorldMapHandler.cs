@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using SpaceTennis.Menu;
 using SpaceTennis.Audio;
 using SpaceTennis.Misc;
 using SpaceTennis.FieldOfView;
