@@ -71,6 +71,8 @@ namespace SpaceTennis
 
                                         "broom",
 
+                                        "clothes-boardies", "clothes-pants", "clothes-peg", "clothes-singlet", "clothes-tshirt", "clothes-undies",
+
                                         "faceblock",
 
                                         "ataricarbase", "ataricarwheel1","ataricarwheel2",
@@ -155,7 +157,7 @@ namespace SpaceTennis
 
                                         "mainmenu/anlogo","mainmenu/selectarrow","mainmenu/con_top_persp1","mainmenu/scangrid",
                                         "mainmenu/scangridscanner","mainmenu/bluebg","mainmenu/greybg","mainmenu/redcrest1","mainmenu/redbg",
-                                        "mainmenu/greenbg",
+                                        "mainmenu/greenbg", "mainmenu/welrerix1",
 
                                         "controllerquadrant","controllerquadrantglow",
                                         "controllerringunknown",

@@ -32,7 +32,7 @@ namespace SpaceTennis.LevelGeneration
         }
         protected override BackgroundRenderer makeBackground(bool isOnLeft)
         {
-            return new Base51Background(isOnLeft == true ? Base51Background.ScreenID.LeftSide : Base51Background.ScreenID.RightSide );
+            return new Base51Background(isOnLeft == true ? Base51Background.ScreenID.LEFT : Base51Background.ScreenID.RIGHT );
         }
         /// <summary>
         /// The switch on segmentIndex is the level script; adding a case here also needs the counts

@@ -20,11 +20,13 @@ namespace SpaceTennis.LevelObjects
         private float rotationSpeed;
         private float Xspeed;
 
-        public FaceBlock(Point centrePoint, int startingFace, bool goingLeft) {
+        public enum EmotionType { HAPPY, SAD, ANGRY, SURPRISED, WORRIED, BORED }
+
+        public FaceBlock(Point centrePoint, EmotionType startingFace, bool goingLeft) {
             this.centrePoint = new Vector2(centrePoint.X, centrePoint.Y);
             // The 0.001 nudge keeps the angle just past a quarter-turn boundary, so the modulo in
             // Update starts near zero rather than near pi/2.
-            this.rotation = (float)Math.PI / 2 * startingFace + 0.001f;
+            this.rotation = (float)Math.PI / 2 * (int)startingFace + 0.001f;
             this.isRotating = true;
             this.frame = 0;
             this.rotationSpeed = 0.09f;

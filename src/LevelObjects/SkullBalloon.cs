@@ -58,7 +58,9 @@ namespace SpaceTennis.LevelObjects
             }
         }
 
-        public SkullBalloon(Point topLeftPt, int colourData, int frame)
+        public enum SkullType { NO_SKULL, SKULL_SPIKES_NEGATIVE, SKULL_BUCKET, SKULL_WORRY }
+
+        public SkullBalloon(Point topLeftPt, SkullType colourData, int frame)
         {
             this.topLeftPt = topLeftPt;
             this.motionHandler = new PreciseMotionHandler();
@@ -66,7 +68,7 @@ namespace SpaceTennis.LevelObjects
             this.currentState = State.INTACT;
             this.frame = frame;
 
-            setColourForInt(colourData);
+            setColourForInt((int)colourData);
         }
 
         public override void Update(GameTime gameTime, bool isCollidedWithShip)

@@ -132,7 +132,7 @@ public static class LevelPreviewHandler
         // The mask effect needs its own Begin with the mask texture bound to sampler slot 1, so
         // the batch the caller opened is ended here and reopened with default settings afterwards.
         sb.End();
-        sb.GraphicsDevice.Textures[1]=Worldmap.WorldSpriteHashtable.GetSprite("worldmap/previewmask");
+        sb.GraphicsDevice.Textures[1]=WorldSpriteHashtable.GetSprite("worldmap/previewmask");
 
         sb.Begin(SpriteSortMode.BackToFront, null, null, null, null, maskEffect);
 
