@@ -48,10 +48,20 @@ namespace SpaceTennis.Tests
             this.fixture = fixture;
         }
 
+        static int frameCount;
+
+        /// <summary>Runs one frame; software GL is slow, so only every fifth frame is drawn.</summary>
+        protected void Frame()
+        {
+            if (++frameCount % 5 != 0)
+                fixture.Game.SuppressDraw();
+            fixture.Game.RunOneFrame();
+        }
+
         protected void Frames(int count)
         {
             for (int i = 0; i < count; i++)
-                fixture.Game.RunOneFrame();
+                Frame();
         }
 
         /// <summary>Runs frames until the condition holds; fails after maxFrames.</summary>
@@ -61,7 +71,7 @@ namespace SpaceTennis.Tests
             {
                 if (condition())
                     return;
-                fixture.Game.RunOneFrame();
+                Frame();
             }
             Assert.True(condition(), "not reached within " + maxFrames + " frames: " + what);
         }

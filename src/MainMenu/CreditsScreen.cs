@@ -26,7 +26,7 @@ namespace SpaceTennis.MainMenu
         /// </summary>
         private static string[][] pages = {
             new string[] { "CREDITS", "", "A Nimbus Forge Games production" },
-            new string[] { "THE TEAM", "Design & Programming", "Art", "Music & Sound" },
+            new string[] { "THE TEAM", "Created by Alex Marlow" },
             new string[] { "THANKS", "Everyone who tested the game", "", "Thank you for playing!" }
         };
         private static int screenDisplay = 0;
