@@ -31,8 +31,7 @@ namespace SpaceTennis.NetworkMarket
 
         static int screenDisplay = 0;
         /// <summary>
-        /// Must stay equal to screenDisplay + 1; reset() sets screenDisplay to 0 but does not touch
-        /// this string.
+        /// Must stay equal to screenDisplay + 1.
         /// </summary>
         static string screenDisplayStr = "1";
         static bool privilegeMessages = false;
@@ -50,6 +49,7 @@ namespace SpaceTennis.NetworkMarket
             GridscanBackground.setBackground("mainmenu/greybg");
             GridscanBackground.resetWithFade(true);
             screenDisplay = 0;
+            screenDisplayStr = "1";
         }
 
         public static void Update(GameTime gameTime)
