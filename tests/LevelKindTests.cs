@@ -104,6 +104,43 @@ namespace SpaceTennis.Tests
         }
 
         [Fact]
+        public void ObstaclesMoveAndHurtWhereTheyAreDrawn()
+        {
+            SpaceRenderer left = StartLevel(6);
+            RunUntil(() => left.getShipCollisionRect(false).Bottom < 400, 300, "ship flown in");
+
+            // The craft starts 1000 px above the screen and dives until it turns at the bottom.
+            AngrySunShip craft = new AngrySunShip();
+            craft.linkedRenderer = left;
+            for (int i = 0; i < 300; i++)
+                craft.Update(new GameTime(), false);
+            Assert.NotEqual("KAMIKAZE", Field(craft, "currentState").ToString());
+
+            // A quarter turn is 18 steps of 0.09 rad and 3.7 px, either way, then a pause.
+            foreach (bool goingLeft in new[] { false, true })
+            {
+                FaceBlock block = new FaceBlock(new Point(200, 300), FaceBlock.EmotionType.HAPPY, goingLeft);
+                for (int i = 0; i < 10; i++)
+                    block.Update(new GameTime(), false);
+                Assert.True((bool)Field(block, "isRotating"), "goingLeft " + goingLeft);
+                for (int i = 0; i < 10; i++)
+                    block.Update(new GameTime(), false);
+                Assert.False((bool)Field(block, "isRotating"), "goingLeft " + goingLeft);
+                Assert.InRange(Math.Abs((float)Field(block, "rotation")), 1.56f, 1.58f);
+                Assert.InRange(Math.Abs(block.getDrawPointInSegment().X - 200), 60, 70);
+            }
+
+            // The ship sits in the outer end of an active bottle ship's beam, 155 + 700 px long.
+            Rectangle ship = left.getShipCollisionRect(false);
+            left.getSegmentAndPositionForPoint(ship.Center, out int index, out Point inSegment);
+            BottleShip bottle = new BottleShip(new Point(inSegment.X - ship.Width / 2 - 760, inSegment.Y - 28), 0);
+            bottle.GetType().GetField("laserActive", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bottle, true);
+            left.addObjectToSegmentIndex(bottle, index);
+            Frames(1);
+            Assert.Equal((byte)2, Field(left, "currentHealth"));
+        }
+
+        [Fact]
         public void ExplosionsStopDrawingWhenTheyEnd()
         {
             GraphicsDevice gd = fixture.Game.GraphicsDevice;

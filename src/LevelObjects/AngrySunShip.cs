@@ -50,7 +50,7 @@ namespace SpaceTennis.LevelObjects
                 return;
             if (isCollidedWithShip)
                 damageShip(); 
-            if (currentState != State.KAMIKAZE && currentState != State.HUNT_PAUSE)
+            if (currentState != State.HUNT && currentState != State.HUNT_PAUSE)
                 centerPt += speedVec;
             if (FieldOfViewHandler.getLevelFinished())
             {

@@ -75,9 +75,9 @@ namespace SpaceTennis.LevelObjects
 
         public override Rectangle getCollisionRectInSegment()
         {
-            // Broad rect is 700 wide and laserInactiveMax, 65, tall, matching the drawn hull
-            // height rather than any timing.
-            return new Rectangle((int)topLeftPt.X, (int)topLeftPt.Y, 700, laserInactiveMax);
+            // Broad rect reaches the beam's end at 155 + 700 and is laserInactiveMax, 65, tall,
+            // matching the drawn hull height rather than any timing.
+            return new Rectangle((int)topLeftPt.X, (int)topLeftPt.Y, 155 + 700, laserInactiveMax);
         }
 
         public override void Draw(SpriteBatch sb, Point drawPoint)

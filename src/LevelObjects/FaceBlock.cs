@@ -24,8 +24,8 @@ namespace SpaceTennis.LevelObjects
 
         public FaceBlock(Point centrePoint, EmotionType startingFace, bool goingLeft) {
             this.centrePoint = new Vector2(centrePoint.X, centrePoint.Y);
-            // The 0.001 nudge keeps the angle just past a quarter-turn boundary, so the modulo in
-            // Update starts near zero rather than near pi/2.
+            // The 0.001 nudge keeps the angle just past a quarter-turn boundary in the rolling
+            // direction, so the modulo in Update starts away from the wrap.
             this.rotation = (float)Math.PI / 2 * (int)startingFace + 0.001f;
             this.isRotating = true;
             this.frame = 0;
@@ -34,21 +34,24 @@ namespace SpaceTennis.LevelObjects
             if (goingLeft) {
                 rotationSpeed *= -1;
                 Xspeed *= -1;
+                rotation -= 0.002f;
             }
         }
 
         public override void Update(Microsoft.Xna.Framework.GameTime gameTime, bool isCollidedWithShip) {
             if (isRotating) {
                 centrePoint.X += Xspeed;
-                // A quarter turn is detected when the angle modulo pi/2 wraps, so the remainder
-                // after the step is smaller than before it.
-                float initialRotation = rotation % (float)(Math.PI / 2);
+                // A quarter turn is detected when the angle modulo pi/2 (kept in 0..pi/2) wraps,
+                // so the remainder after the step is smaller than before it, or larger when
+                // rolling left.
+                float quarter = (float)(Math.PI / 2);
+                float initialRotation = (rotation % quarter + quarter) % quarter;
                 rotation += rotationSpeed;
-                float finalRotation = rotation % (float)(Math.PI / 2);
-                if (initialRotation > finalRotation) {
+                float finalRotation = (rotation % quarter + quarter) % quarter;
+                if ((initialRotation > finalRotation) == (rotationSpeed > 0)) {
                     // Snap back to just past the boundary, keeping the same 0.001 margin as the
                     // constructor.
-                    rotation -= finalRotation - 0.001f;
+                    rotation -= rotationSpeed > 0 ? finalRotation - 0.001f : finalRotation - quarter + 0.001f;
                     isRotating = false;
                     frame = 0;
                 }
