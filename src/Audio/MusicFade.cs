@@ -27,7 +27,7 @@ namespace SpaceTennis.Audio
                 return;
             }
 
-            currentVolume = MediaPlayer.Volume;
+            currentVolume = isFadingOut ? MediaPlayer.Volume : 0f;
             volumeDelta = isFadingOut ? -0.03f : 0.03f;
 
             if (!isFadingOut)

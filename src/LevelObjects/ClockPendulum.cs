@@ -52,8 +52,7 @@ namespace SpaceTennis.LevelObjects
                         if (relativePt.Length() < 82f)
                         {
                             damageShip();
-                            // This breaks only the inner loop; hasHit stays false so the next rows
-                            // are still sampled and damageShip can be called again.
+                            hasHit = true;
                             break;
                         }
 

@@ -128,15 +128,15 @@ namespace SpaceTennis.LevelObjects
         public override Rectangle getCollisionRectInSegment()
         {
             // This box is offset to match the sprite origin of (76, 22) used in Draw.
-            return new Rectangle(this.centrePoint.X - 76, this.centrePoint.Y - 15, 122, 37);
+            return new Rectangle(this.centrePoint.X - 76, this.centrePoint.Y - 22, 122, 37);
         }
 
         public override void Draw(SpriteBatch sb, Point drawPoint)
         {
             if (!isIntact)
                 return;
-            // Leftward planes use FlipVertically rather than FlipHorizontally.
-            sb.Draw(WorldSpriteHashtable.GetSprite("paperplane"), new Rectangle(drawPoint.X, drawPoint.Y, 122, 36), null, Color.White, 0.0f, new Vector2(76, 22), (this.speed.X < 0) ? SpriteEffects.FlipVertically : SpriteEffects.None, 0);
+            // Leftward planes are mirrored left-right.
+            sb.Draw(WorldSpriteHashtable.GetSprite("paperplane"), new Rectangle(drawPoint.X, drawPoint.Y, 122, 36), null, Color.White, 0.0f, new Vector2(76, 22), (this.speed.X < 0) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0);
         }
     }
 

@@ -59,11 +59,8 @@ namespace SpaceTennis.NetworkMarket {
             NetworkSession.InviteAccepted += new EventHandler<InviteAcceptedEventArgs>(InviteAcceptedEventHandler);
             SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInHandler);
 
-            reconnectIfNecessary();
-
-            // sessionType is set after the first reconnect attempt, so that attempt uses the
-            // enum's default value rather than PlayerMatch.
             sessionType = NetworkSessionType.PlayerMatch;
+            reconnectIfNecessary();
         }
 
         public static void reconnectIfNecessary() {
@@ -405,8 +402,8 @@ namespace SpaceTennis.NetworkMarket {
                                         inviteValidData = false;
                                     } else {
                                         try {
-                                            Stream gamerPicStream = sender.GetProfile().GetGamerPicture();
-                                            inviteHostGamerpic = Texture2D.FromStream(FieldOfViewHandler.graphicsDev, gamerPicStream);
+                                            using (Stream gamerPicStream = sender.GetProfile().GetGamerPicture())
+                                                inviteHostGamerpic = Texture2D.FromStream(FieldOfViewHandler.graphicsDev, gamerPicStream);
                                         } catch (Exception) {
                                             inviteHostGamerpic = null;
                                         }
