@@ -154,10 +154,10 @@ namespace SpaceTennis
                     else
                     {
                         currentState = State.WAIT_FOR_DEVICE;
-                        // New handlers are added each time the prompt is shown, so earlier ones
-                        // stay attached and also run.
-                        saveDevice.DeviceSelected += (s, e) => { moveToWorkState(); };
-                        saveDevice.DeviceSelectorCanceled += (s, e) => { onError(); };
+                        // New handlers are added each time the prompt is shown; they act only while
+                        // waiting for the device, so no later device event starts a load or save.
+                        saveDevice.DeviceSelected += (s, e) => { if (currentState == State.WAIT_FOR_DEVICE) moveToWorkState(); };
+                        saveDevice.DeviceSelectorCanceled += (s, e) => { if (currentState == State.WAIT_FOR_DEVICE) onError(); };
                         saveDevice.PromptForDevice();
                     }
                     break;

@@ -108,9 +108,10 @@ namespace SpaceTennis.FieldOfView
                     Point galratecPoint = GalratecFlask.AIGetGalratecPoint();
 
                     differenceThisFrame = new Vector2(galratecPoint.X - shipCenterPoint.X, galratecPoint.Y - shipCenterPoint.Y);
-                    // No zero-length guard here; if the centres coincide Normalize yields
+                    // If the centres coincide the zero vector is kept, since Normalize would yield
                     // non-finite values.
-                    differenceThisFrame.Normalize();
+                    if (differenceThisFrame != Vector2.Zero)
+                        differenceThisFrame.Normalize();
                     // Chasing speed 0.8 is faster than the 0.6 wandering speed.
                     differenceThisFrame *= 0.8f;
                     differenceThisFrame.Y *= -1; //Ensure the yes-or-no always goes to the right place.

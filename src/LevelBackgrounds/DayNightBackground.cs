@@ -35,10 +35,10 @@ namespace SpaceTennis.LevelBackgrounds {
         private int waitingFrame;
         private bool isWaiting, isPreview;
         private bool doneResetSun;
-        private float sunRotation, sunRotationDelta;
+        private float sunRotation, sunRotationDelta = 0.01f;
         private Point sunPt;
         private bool doneResetMoon;
-        private float moonRotation, moonRotationDelta;
+        private float moonRotation, moonRotationDelta = 0.01f;
         private Point moonPt;
 
         private DayNightCloud[] clouds;

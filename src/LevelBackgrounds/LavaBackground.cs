@@ -108,8 +108,8 @@ namespace SpaceTennis.LevelBackgrounds {
             int buffer = ((int)(Math.Sqrt(tex.Width * tex.Width + tex.Height * tex.Height) / 2)) - 1;   // pythagorean theorem for safety
             int x = SpaceTennis.Misc.StaticUtilities.getRNG().Next(buffer, terrainWidth - buffer);
             int y = SpaceTennis.Misc.StaticUtilities.getRNG().Next(buffer, terrainMapHeight - buffer);
-            // The angle is a whole degree in 0..259, not a full turn.
-            sb.Draw(tex, new Vector2((float)x, (float)y), null, Color.White, MathHelper.ToRadians(SpaceTennis.Misc.StaticUtilities.getRNG().Next(260)), new Vector2(tex.Width / 2, tex.Height / 2), 1.0f, SpriteEffects.None, 0.0f);
+            // The angle is a whole degree in 0..359.
+            sb.Draw(tex, new Vector2((float)x, (float)y), null, Color.White, MathHelper.ToRadians(SpaceTennis.Misc.StaticUtilities.getRNG().Next(360)), new Vector2(tex.Width / 2, tex.Height / 2), 1.0f, SpriteEffects.None, 0.0f);
         }
 
         public override void Update(GameTime gameTime) {

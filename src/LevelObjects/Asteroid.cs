@@ -121,6 +121,7 @@ namespace SpaceTennis.LevelObjects
 		{
 			if (!isIntact)
 			{
+				drawParticles(sb, drawPoint);
 				return;
 			}
 

@@ -24,11 +24,11 @@ namespace SpaceTennis.LevelObjects
         { return topLeftPt; }
 
         /// <summary>
-        /// The hit box covers only the lower right of the 200 x 198 sprite; flip mirrors the
-        /// drawing but not this box.
+        /// The hit box covers only the lower right of the 200 x 198 sprite, or the lower left
+        /// when flip mirrors the drawing.
         /// </summary>
         public override Rectangle getCollisionRectInSegment()
-        { return new Rectangle(topLeftPt.X + 40, topLeftPt.Y + 100, 185 - 40, 190 - 100); }
+        { return new Rectangle(topLeftPt.X + (flip ? 200 - 185 : 40), topLeftPt.Y + 100, 185 - 40, 190 - 100); }
 
         public override void Draw(SpriteBatch sb, Point drawPoint)
         {

@@ -148,7 +148,7 @@ namespace SpaceTennis.LevelObjects
         /// </summary>
         public override Rectangle getCollisionRectInSegment()
         {
-            return new Rectangle(currentPoint.X - 100, currentPoint.Y - 40, 200, 275);
+            return new Rectangle(currentPoint.X - 135, currentPoint.Y - 40, 270, 275);
         }
 
         /// <summary>

@@ -638,7 +638,7 @@ namespace SpaceTennis.LevelObjects
                 resetParticle(i);
                 // Pre-spreads position and fade so the first frames show a running stream, not a
                 // burst that all starts at the fan. Alpha is reduced by 0..0.85.
-                particles[i].centrePoint.X += StaticUtilities.getRNG().Next(50, 400);
+                particles[i].centrePoint.X += Math.Sign(particles[i].XDelta) * StaticUtilities.getRNG().Next(50, 400);
                 particles[i].alpha -= (0.05f * StaticUtilities.getRNG().Next(18));
             }
         }

@@ -32,6 +32,9 @@ namespace SpaceTennis.MainMenu
         public static void Uninit()
         {
             resetGamerInfo = true;
+            if (playerTex != null)
+                foreach (Texture2D tex in playerTex)
+                    tex?.Dispose();
             playerTex = null;
             playerTag = null;
         }
@@ -65,9 +68,8 @@ namespace SpaceTennis.MainMenu
                         {
                             // Any failure loading the picture leaves no image, but the tag is
                             // still drawn.
-                            Stream s = signedInGamer.GetProfile().GetGamerPicture();
-
-                            playerTex[i] = Texture2D.FromStream(graphics, s);
+                            using (Stream s = signedInGamer.GetProfile().GetGamerPicture())
+                                playerTex[i] = Texture2D.FromStream(graphics, s);
                         }
                         catch (Exception)
                         {
